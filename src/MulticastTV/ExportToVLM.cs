@@ -49,8 +49,8 @@ namespace MulticastTV {
 
         /// <summary>
         /// Writes an RTSP playlist whose paths match the media names produced by Vlm. The same
-        /// channel-0 and same-number rule adds the "(audio)" suffix, but here the full Audio text
-        /// is used, while Vlm uses only its first language.
+        /// channel-0 and same-number rule adds the "(lang)" suffix, the first language with spaces
+        /// removed, as Vlm does.
         /// </summary>
         public void M3u(string file, string rtpip) {
             StreamWriter sw = File.CreateText(file);
@@ -69,7 +69,7 @@ namespace MulticastTV {
 
                 string sname = "";
 
-                sname = dr[4].ToString();
+                sname = dr[4].ToString().Split(",".ToCharArray())[0].Replace(" ", "");
 
                 if (lastchan != chan && chan != 0) {
                     sw.WriteLine("#EXTINF:-1," + chan + " - " + name );

@@ -282,10 +282,9 @@ namespace MulticastTV {
                     foreach (DataRow dr in dt.Rows) {
                         if (dr["Channel"].ToString() == tid) {
 
-                            // The group is written only while it is still empty, so the first node
-                            // listing a channel wins. The join and trim then reduce to just the
-                            // group name.
-                            if ((string)dr["Group"] == "") {
+                            // The group is joined to the row's comma list unless the list already
+                            // holds it.
+                            if (Array.IndexOf(((string)dr["Group"]).Split(",".ToCharArray()), group) == -1) {
                                 dr["Group"] = ((string)dr["Group"] + "," + group).TrimStart(",".ToCharArray());
                             } 
                             break;
@@ -547,11 +546,10 @@ namespace MulticastTV {
                             indtcp = k + 5;
                         }
                     }
-                    // The prefix length here is Length minus the offset, not the offset itself,
-                    // and the returned address is still the full line.
-                    prefix = line.Substring(0, line.Length - indtcp); // any kind of "//" pefix - this is our best guess 
+                    prefix = line.Substring(0, indtcp); // any kind of "//" pefix - this is our best guess 
+                } else {
+                    indtcp = 0;
                 }
-                indtcp = 0;
             }
 
             return line.Substring(indtcp); ;
