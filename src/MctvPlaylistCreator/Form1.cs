@@ -76,6 +76,8 @@ namespace MctvPlaylistCreator
                     row["RTP"] = "Y";
                 t.Rows.Add(row);
             }
+            // Bound anew: Mono's grid loses track of rows added to the view it shows.
+            dataGridView1.DataSource = new DataView(t);
         }
 
         /// <summary>
