@@ -3,8 +3,6 @@ using System.Data;
 using System.Globalization;
 using System.IO;
 using System.Threading;
-using System.Windows.Forms;
-using MctvPlaylistCreator;
 using MulticastTV;
 using Xunit;
 
