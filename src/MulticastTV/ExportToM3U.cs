@@ -12,9 +12,8 @@ namespace MulticastTV {
 
             bool useipprefix = false;
 
-            // The check is on the untrimmed string, so a prefix of only spaces still switches to
-            // prefix mode with an empty prefix.
-            if (IpPrefix.Length > 0) {
+            // A prefix of only spaces leaves the scheme as it is.
+            if (IpPrefix.Trim().Length > 0) {
                 IpPrefix = IpPrefix.Trim();
                 useipprefix = true;
             }

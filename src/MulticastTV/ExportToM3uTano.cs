@@ -106,7 +106,7 @@ namespace MulticastTV {
         }
         /// <summary>
         /// Capitalises the first letter, or with commasep the first letter of each comma-separated
-        /// part. An empty part between commas makes Substring throw.
+        /// part. An empty part between commas stays empty.
         /// </summary>
         string FirstToUpper(string input,bool commasep) {
             if (input.Length > 0) {
@@ -114,7 +114,7 @@ namespace MulticastTV {
                     string[] words = input.Split(",".ToCharArray());
                     string newname = "";
                     foreach (string s in words) {
-                        string newword = s.Substring(0, 1).ToUpper() + s.Remove(0, 1)+",";
+                        string newword = (s.Length > 0 ? s.Substring(0, 1).ToUpper() + s.Remove(0, 1) : s) + ",";
                         newname += newword;
                     }
                     newname = newname.Trim(",".ToCharArray());

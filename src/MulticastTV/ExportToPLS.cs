@@ -12,9 +12,8 @@ namespace MulticastTV
         public static void Start(string file, string IpPrefix)
         {
             bool prefixUsed = false;
-            // The prefix is only trimmed when non-empty. An all-whitespace prefix still counts as
-            // used, so File lines then hold the bare address.
-            if (IpPrefix.Length > 0)
+            // A prefix of only spaces does not count as used.
+            if (IpPrefix.Trim().Length > 0)
             {
                 IpPrefix = IpPrefix.Trim();
                 prefixUsed = true;

@@ -34,10 +34,10 @@ namespace MulticastTV
 
                 int chan = (int)dr[1];
                 // Only the part before the first comma is kept, so "News,HD" becomes "News".
-                string name = dr[2].ToString().Split(",".ToCharArray())[0];
-                string lang = dr[4].ToString().Split(",".ToCharArray())[0];
-                string group = dr[3].ToString().Split(",".ToCharArray())[0];
-                string epgId = dr[5].ToString().Split(",".ToCharArray())[0];
+                string name = JsString(dr[2].ToString().Split(",".ToCharArray())[0]);
+                string lang = JsString(dr[4].ToString().Split(",".ToCharArray())[0]);
+                string group = JsString(dr[3].ToString().Split(",".ToCharArray())[0]);
+                string epgId = JsString(dr[5].ToString().Split(",".ToCharArray())[0]);
 
                 // Puts a comma before every element except the first, so the array has no trailing
                 // comma.
@@ -54,6 +54,14 @@ namespace MulticastTV
 
             sw.Write("];");
             sw.Close();
+        }
+
+        /// <summary>
+        /// Escapes backslashes and double quotes, so the value stays one JavaScript string.
+        /// </summary>
+        static string JsString(string value)
+        {
+            return value.Replace("\\", "\\\\").Replace("\"", "\\\"");
         }
     }
 }

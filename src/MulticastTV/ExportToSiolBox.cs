@@ -27,7 +27,7 @@ namespace MulticastTV
 
             foreach (DataRowView dr in dw)
             {
-                string ip = dr[0].ToString() + "/1";
+                string ip = dr[0].ToString();
                 int chan = (int)dr[1];
                 string epgId = dr["EpgId"].ToString();
                 string name = dr["Name"].ToString();

@@ -14,6 +14,8 @@ namespace MulticastTV
     {
         public static void Start(string file, string IpPrefix, int extension)
         {
+            // Trimmed as in the M3U and PLS exports, so a prefix of only spaces keeps the scheme.
+            IpPrefix = IpPrefix.Trim();
             DataView dw = ChannelTable.Data.Tables["Channels"].DefaultView;
             dw.Sort = "Chan";
             // Channel numbers double as VLC track ids that the group nodes refer to, so they must

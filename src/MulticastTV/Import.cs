@@ -55,8 +55,9 @@ namespace MulticastTV {
             // The extension is upper-cased, so "list.m3u" and "LIST.M3U" both match.
             string ext = Path.GetExtension(file).ToUpper();
 
-            // Each recognised branch first clears NeedsAdditionalInfo; a parser may still change
-            // it afterwards through the ref argument.
+            // The M3U and XSPF branches first set NeedsAdditionalInfo, and their parsers clear it
+            // through the ref argument when the file carries extended info; the other formats
+            // always carry it.
             if (ext == ".XLS") {
                 NeedsAdditionalInfo = false;
                 ImportFromExcelAndCsv ifecexcel = new ImportFromExcelAndCsv(file);
@@ -66,10 +67,10 @@ namespace MulticastTV {
                 ImportFromExcelAndCsv ifeccsv = new ImportFromExcelAndCsv(file);
                 dt = ifeccsv.fromCsv(dt);
             } else if (ext == ".M3U") {
-                NeedsAdditionalInfo = false;
+                NeedsAdditionalInfo = true;
                 FillDtFromM3u(file, dt, ref NeedsAdditionalInfo);
             } else if (ext == ".XSPF") {
-                NeedsAdditionalInfo = false;
+                NeedsAdditionalInfo = true;
                 FillDtFromXspf(file, dt, ref NeedsAdditionalInfo);
             } else if (ext == ".JS") {
                 NeedsAdditionalInfo = false;
@@ -108,6 +109,7 @@ namespace MulticastTV {
                     }
                 }
             }
+            textReader.Close();
         }
 
         /// <summary>
@@ -341,7 +343,7 @@ namespace MulticastTV {
             bool UseChanNumFromTags = false;        //this will be set to true if all #EXTINF tags have channel numbers in them
             string line;
             // Without any number in the file, channels run on from the last added row: 1, 2, 3...
-            int counter = 1, lastchannel = 0, channel = 0;
+            int counter = 1, lastchannel = 0, channel = 1;
             string title = "";
             string group = "";
             string locked = "0";
@@ -353,8 +355,10 @@ namespace MulticastTV {
 
             StreamReader sr = File.OpenText(file);
             line = sr.ReadLine();
-            // An empty file makes ReadLine return null here, so StartsWith throws.
-            if (!line.StartsWith("#EXTM3U")) return;    // not our file type
+            if (line == null || !line.StartsWith("#EXTM3U")) {    // not our file type
+                sr.Close();
+                return;
+            }
             line = sr.ReadLine();
 
             while (line != null) {
@@ -450,6 +454,7 @@ namespace MulticastTV {
 
                             // Later channels without an explicit number continue from this one.
                             lastchannel = channel;
+                            channel = lastchannel + 1;
                             counter++;
 
                             title = "";

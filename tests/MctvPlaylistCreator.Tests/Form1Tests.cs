@@ -106,7 +106,7 @@ namespace MctvPlaylistCreator.Tests
         [InlineData(9, "Channel,Name,Locked,Group,Language,Ip", "1,One,0,\"news,info\",slv,239.1.1.1:5000")]
         [InlineData(10, "la=[[0,\"One\",\"1\",\"239.1.1.1\",\"5000\",\"news\",\"slv\",\"one.id\",\"false\"]")]
         [InlineData(11, "MctvRecSrvPlaylist=[[0,\"One\"")]
-        [InlineData(12, "<channel number=\"2\" ams-number=\"2\" allowuserhide=\"1\" id=\"\">", "<name>one.id</name>", "one_logo.png")]
+        [InlineData(12, "<channel number=\"2\" ams-number=\"2\" allowuserhide=\"1\" id=\"\">", "<name>one.id</name>", "one_logo.png", "<url>igmp://239.1.1.2:5000/1</url>")]
         [InlineData(13, "new One vod enabled", "setup Two input rtp://@239.1.1.2:5000")]
         [InlineData(14, "#EXTINF:-1,1 - One", "rtsp://127.0.0.1/One")]
         [InlineData(15, "<channel id=\"one.id\" logoid=\"One Logo\">")]
@@ -124,6 +124,16 @@ namespace MctvPlaylistCreator.Tests
 
             foreach (string s in expected)
                 Assert.Contains(s, written);
+        }
+
+        [Theory]
+        [InlineData(3, "news,,sport,", "#EXTTV:News,,Sport;")]
+        [InlineData(10, "news", "\"Say \\\"hi\\\" \\\\o/\"")]
+        public void ExportsKeepQuotesBackslashesAndEmptyGroupParts(int format, string group, string expected)
+        {
+            AddChannel("239.1.1.1:5000", 1, "Say \"hi\" \\o/", group, "", "", "", "");
+
+            Assert.Contains(expected, Export(format));
         }
 
         [Fact]
@@ -163,6 +173,26 @@ namespace MctvPlaylistCreator.Tests
             form.OpenPlaylist(file);
 
             Assert.Equal("news,info", channels.Rows.Find("239.1.1.1:5000")["Group"]);
+        }
+
+        [Theory]
+        [InlineData("plain.m3u", "#EXTM3U\nudp://@239.1.1.1:5000\nudp://@239.1.1.2:5000\n", 2, true)]
+        [InlineData("tagged.m3u", "#EXTM3U\n#EXTINF:1,One\n#EXTTV:news;slv;one.id\nudp://@239.1.1.1:5000\n", 1, false)]
+        [InlineData("plain.xspf", "<playlist xmlns=\"http://xspf.org/ns/0/\"><trackList><track><location>udp://@239.1.1.1:5000</location></track>"
+            + "<track><location>udp://@239.1.1.2:5000</location></track></trackList></playlist>", 2, true)]
+        [InlineData("empty.m3u", "", 0, true)]
+        public void ImportNumbersTheChannelsAndTellsWhetherInfoIsMissing(string name, string content, int count, bool needsInfo)
+        {
+            string file = Path.Combine(dir, name);
+            File.WriteAllText(file, content);
+            bool needsAdditionalInfo = !needsInfo;
+
+            DataTable imported = Import.array(file, ref needsAdditionalInfo);
+
+            Assert.Equal(needsInfo, needsAdditionalInfo);
+            Assert.Equal(count, imported.Rows.Count);
+            for (int i = 0; i < count; i++)
+                Assert.Equal(i + 1, imported.Rows[i]["Channel"]);
         }
 
         [Fact]
