@@ -25,15 +25,15 @@ namespace MulticastTV
             foreach (DataRowView dr in dw)
             {
                 name = dr[2].ToString();
-                epgid = dr[6].ToString();
-                logo = dr[5].ToString();
+                logo = dr[6].ToString();
+                epgid = dr[5].ToString();
 
                 // Rows with an empty column 6 are skipped entirely.
-                if (!string.IsNullOrEmpty(epgid))
+                if (!string.IsNullOrEmpty(logo))
                 {
                     textWritter.WriteStartElement("channel");
-                    textWritter.WriteAttributeString("logo", epgid);
-                    textWritter.WriteAttributeString("epgid", logo);
+                    textWritter.WriteAttributeString("logo", logo);
+                    textWritter.WriteAttributeString("epgid", epgid);
 
                     textWritter.WriteStartElement("display-name");
                     textWritter.WriteString(name);
