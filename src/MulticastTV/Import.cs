@@ -6,11 +6,11 @@ using System.Text.RegularExpressions;
 
 namespace MulticastTV {
     public static class Import {
-        static char[] delimiterChars1 = { ';' };
-        static char[] delimiterChars2 = { ',' };
-        static char[] delimiterChars3 = { ':' };
-        static char[] delimiterChars4 = { '-' };
-        static char[] delimiterChars5 = { '@' };
+        static char[] semicolonDelimiter = { ';' };
+        static char[] commaDelimiter = { ',' };
+        static char[] colonDelimiter = { ':' };
+        static char[] dashDelimiter = { '-' };
+        static char[] atDelimiter = { '@' };
 
         /// <summary>
         /// Builds a fresh import table (Channel, Name, Group, Locked, MIP, MIPprefix, Lang, EpgId,
@@ -140,7 +140,7 @@ namespace MulticastTV {
         /// Reads one track up to its end tag and adds a row only when the location yields a
         /// non-empty address. Tracks without a usable address still consume a position number.
         /// </summary>
-        static void parseXspfTrack(XmlTextReader textReader, DataTable dt, ref int counter, ref bool Additionalinfo) {
+        static void parseXspfTrack(XmlTextReader textReader, DataTable dt, ref int counter, ref bool NeedsAdditionalInfo) {
                         
             string Address = "", Name = "";
             ExtensionData ed = new ExtensionData();
@@ -165,7 +165,7 @@ namespace MulticastTV {
                             
                         } else if (textReader.Name == "extension") {
                             
-                            parseExtensions(textReader, ed, dt, ref Additionalinfo);
+                            parseExtensions(textReader, ed, dt, ref NeedsAdditionalInfo);
 
                             if (ed.hasChanNumInfo) 
                                 HaveExtendedInfo = true;
@@ -343,7 +343,7 @@ namespace MulticastTV {
             bool UseChanNumFromTags = false;        //this will be set to true if all #EXTINF tags have channel numbers in them
             string line;
             // Without any number in the file, channels run on from the last added row: 1, 2, 3...
-            int counter = 1, lastchannel = 0, channel = 1;
+            int lastchannel = 0, channel = 1;
             string title = "";
             string group = "";
             string locked = "0";
@@ -391,14 +391,14 @@ namespace MulticastTV {
                         // "#EXTINF:0,5 - News". Once a later title lacks one, the mode stays off
                         // for the rest of the file.
                         if (trackNum == 0) {
-                            if (title.Contains("-") && int.TryParse(title.Split(delimiterChars4,2)[0].Trim(), out chNum)) {
+                            if (title.Contains("-") && int.TryParse(title.Split(dashDelimiter,2)[0].Trim(), out chNum)) {
                                 UseChanNumFromTags = true;
                             }
                         }
 
                         if (UseChanNumFromTags) {
-                            if (int.TryParse(title.Split(delimiterChars4, 2)[0].Trim(), out chNum)) {
-                                title = title.Split(delimiterChars4,2)[1];     // remove channel number from name
+                            if (int.TryParse(title.Split(dashDelimiter, 2)[0].Trim(), out chNum)) {
+                                title = title.Split(dashDelimiter,2)[1];     // remove channel number from name
                                 channel = chNum;
                             }else{
                                 UseChanNumFromTags = false;
@@ -455,7 +455,6 @@ namespace MulticastTV {
                             // Later channels without an explicit number continue from this one.
                             lastchannel = channel;
                             channel = lastchannel + 1;
-                            counter++;
 
                             title = "";
                             locked = "0";
@@ -492,8 +491,7 @@ namespace MulticastTV {
                 if (line.StartsWith("la") || line.StartsWith("MctvRecSrvPlaylist")) break;
             }
 
-            int t = -1;
-            t = line.IndexOf("=[");
+            int t = line.IndexOf("=[");
             if (t != -1) {
                 line = line.Substring(t+1);
                 string[] channels = line.Split("]".ToCharArray());
@@ -557,7 +555,7 @@ namespace MulticastTV {
                 }
             }
 
-            return line.Substring(indtcp); ;
+            return line.Substring(indtcp);
         }
     }
 }
