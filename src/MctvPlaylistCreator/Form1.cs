@@ -55,7 +55,7 @@ namespace MctvPlaylistCreator
         public void OpenPlaylist(string file)
         {
             bool NeedsAdditionalInfo = true;
-            DataTable imported = Import.array(file, ref NeedsAdditionalInfo);
+            DataTable imported = Import.FromFile(file, ref NeedsAdditionalInfo);
             DataTable t = ChannelTable.Data.Tables["Channels"];
             t.Clear();
 

@@ -17,7 +17,7 @@ namespace MulticastTV {
         /// Logo) and fills it by file extension. Rows are added positionally, so every parser must
         /// pass values in this column order. An unknown extension returns the empty table.
         /// </summary>
-        public static DataTable array(string file, ref bool NeedsAdditionalInfo) {
+        public static DataTable FromFile(string file, ref bool NeedsAdditionalInfo) {
             DataTable dt = new DataTable();
 
             dt.Columns.Add("Channel", typeof(Int32));
@@ -61,7 +61,7 @@ namespace MulticastTV {
             if (ext == ".XLS") {
                 NeedsAdditionalInfo = false;
                 ImportFromExcelAndCsv ifecexcel = new ImportFromExcelAndCsv(file);
-                dt = ifecexcel.FromExcell(dt,true);
+                dt = ifecexcel.FromExcel(dt,true);
             } else if (ext == ".CSV") {
                 NeedsAdditionalInfo = false;
                 ImportFromExcelAndCsv ifeccsv = new ImportFromExcelAndCsv(file);

@@ -20,7 +20,7 @@ namespace MulticastTV {
         /// <summary>
         /// With header set, the first row holds the column names and is skipped.
         /// </summary>
-        public DataTable FromExcell(DataTable dt, bool header) {
+        public DataTable FromExcel(DataTable dt, bool header) {
             using (FileStream fs = File.OpenRead(file))
             using (IExcelDataReader reader = ExcelReaderFactory.CreateBinaryReader(fs)) {
                 while (reader.Read()) {

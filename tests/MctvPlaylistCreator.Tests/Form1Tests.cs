@@ -187,7 +187,7 @@ namespace MctvPlaylistCreator.Tests
             File.WriteAllText(file, content);
             bool needsAdditionalInfo = !needsInfo;
 
-            DataTable imported = Import.array(file, ref needsAdditionalInfo);
+            DataTable imported = Import.FromFile(file, ref needsAdditionalInfo);
 
             Assert.Equal(needsInfo, needsAdditionalInfo);
             Assert.Equal(count, imported.Rows.Count);
