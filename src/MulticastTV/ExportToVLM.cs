@@ -67,16 +67,14 @@ namespace MulticastTV {
                 int chan = (int)dr[1];
                 string name = dr[2].ToString();
 
-                string sname = "";
-
-                sname = dr[4].ToString().Split(",".ToCharArray())[0].Replace(" ", "");
+                string lang = dr[4].ToString().Split(",".ToCharArray())[0].Replace(" ", "");
 
                 if (lastchan != chan && chan != 0) {
                     sw.WriteLine("#EXTINF:-1," + chan + " - " + name );
-                    sw.WriteLine("rtsp://" + rtpip + "/" + name.Replace(" ", "") );
+                    sw.WriteLine("rtsp://" + rtspServer + "/" + name.Replace(" ", "") );
                 } else {
-                    sw.WriteLine("#EXTINF:-1," + chan + " - "+ name  + " (" + sname + ")");
-                    sw.WriteLine("rtsp://" + rtpip + "/" + name.Replace(" ", "") + "(" + sname + ")");
+                    sw.WriteLine("#EXTINF:-1," + chan + " - "+ name  + " (" + lang + ")");
+                    sw.WriteLine("rtsp://" + rtspServer + "/" + name.Replace(" ", "") + "(" + lang + ")");
                 }
 
                 lastchan = chan;
