@@ -20,7 +20,7 @@ namespace MulticastTV {
                 string ip = dr[0].ToString();
                 int chan = (int)dr[1];
 
-                sw.WriteLine("#EXTINF:0" + ",Channel " + chan);
+                sw.WriteLine("#EXTINF:0,Channel " + chan);
                 sw.WriteLine("udp://@" + ip);
             }
 

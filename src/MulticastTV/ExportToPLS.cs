@@ -44,8 +44,8 @@ namespace MulticastTV
                 sw.WriteLine(string.Format("Title{0}={1}", entryNum, name));
                 // A prefix replaces the scheme completely, so the RTP flag is ignored when a
                 // prefix is given.
-                if (prefixUsed == true)
-                    sw.WriteLine(string.Format("File{0}={1}", entryNum, IpPrefix + ""+ addr));
+                if (prefixUsed)
+                    sw.WriteLine(string.Format("File{0}={1}", entryNum, IpPrefix + addr));
                 else
                     if (dr["RTP"].ToString() == "Y")
                         sw.WriteLine(string.Format("File{0}=rtp://@{1}", entryNum, addr));

@@ -14,7 +14,7 @@ namespace MulticastTV
         {
             StreamWriter sw = File.CreateText(file);
             // The variable name decides which page script consumes the file.
-            if (recserv == true)
+            if (recserv)
                 sw.Write("MctvRecSrvPlaylist=[");
             else
                 sw.Write("la=[");

@@ -27,18 +27,18 @@ namespace MulticastTV {
                 string lang = dr[4].ToString().Split(",".ToCharArray())[0]; // first language
 
                 if (lastchan != chan  && chan != 0) {
-                    sw.WriteLine("new " + name.Replace(" ", "") + " " + "vod enabled ");
+                    sw.WriteLine("new " + name.Replace(" ", "") + " vod enabled ");
                     if (dr["RTP"].ToString() == "Y") {         // has RTP
-                        sw.WriteLine("setup " + name.Replace(" ", "") + " " + "input rtp://@" + ip);
+                        sw.WriteLine("setup " + name.Replace(" ", "") + " input rtp://@" + ip);
                     } else {
-                        sw.WriteLine("setup " + name.Replace(" ", "") + " " + "input udp://@" + ip);
+                        sw.WriteLine("setup " + name.Replace(" ", "") + " input udp://@" + ip);
                     }
                 }else {
-                    sw.WriteLine("new " + name.Replace(" ", "") + "(" + lang.Replace(" ", "") + ") " + "vod enabled ");
+                    sw.WriteLine("new " + name.Replace(" ", "") + "(" + lang.Replace(" ", "") + ") vod enabled ");
                     if (dr["RTP"].ToString() == "Y") {         // has RTP
-                        sw.WriteLine("setup " + name.Replace(" ", "") + "(" + lang.Replace(" ", "") + ") " + "input rtp://@" + ip);
+                        sw.WriteLine("setup " + name.Replace(" ", "") + "(" + lang.Replace(" ", "") + ") input rtp://@" + ip);
                     } else {
-                        sw.WriteLine("setup " + name.Replace(" ", "") + "(" + lang.Replace(" ", "") + ") " + "input udp://@" + ip);
+                        sw.WriteLine("setup " + name.Replace(" ", "") + "(" + lang.Replace(" ", "") + ") input udp://@" + ip);
                     }
                 
                 }
@@ -52,7 +52,7 @@ namespace MulticastTV {
         /// channel-0 and same-number rule adds the "(lang)" suffix, the first language with spaces
         /// removed, as Vlm does.
         /// </summary>
-        public void M3u(string file, string rtpip) {
+        public void M3u(string file, string rtspServer) {
             StreamWriter sw = File.CreateText(file);
 
             sw.WriteLine("#EXTM3U");
