@@ -13,8 +13,8 @@ namespace MulticastTV {
             bool useipprefix = false;
 
             // A prefix of only spaces leaves the scheme as it is.
-            if (IpPrefix.Trim().Length > 0) {
-                IpPrefix = IpPrefix.Trim();
+            IpPrefix = IpPrefix.Trim();
+            if (IpPrefix.Length > 0) {
                 useipprefix = true;
             }
 

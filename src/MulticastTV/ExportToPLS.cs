@@ -13,9 +13,9 @@ namespace MulticastTV
         {
             bool prefixUsed = false;
             // A prefix of only spaces does not count as used.
-            if (IpPrefix.Trim().Length > 0)
+            IpPrefix = IpPrefix.Trim();
+            if (IpPrefix.Length > 0)
             {
-                IpPrefix = IpPrefix.Trim();
                 prefixUsed = true;
             }
 
